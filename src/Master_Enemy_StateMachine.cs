@@ -1,0 +1,103 @@
+using UnityEngine;
+using UnityEngine.AI;
+[RequireComponent(typeof(NavMeshAgent))]
+[RequireComponent(typeof(ICombat_State_Machine))]
+[RequireComponent(typeof(Ground_Detection))]
+public class Master_Enemy_StateMachine : MonoBehaviour
+{
+
+    //Components
+    public GameObject target;
+    private NavMeshAgent agent;
+    [SerializeField] private LayerMask walkMask;
+
+    [SerializeField] private State state;
+
+    //Patrol Settings
+    [Header("Patrol Settings")]
+    [SerializeField] private float radius;
+    [SerializeField] private float speed;
+
+    //Behaviours
+    [Header("AttackType")]
+    private ICombat_State_Machine attackStateMachine;
+    private Patrol_State patrolMachine;
+    private ColliderHealth health;
+    private IStun stun;
+
+    public State GetState(){
+        return state;
+    }
+    void Start()
+    {
+        agent = GetComponent<NavMeshAgent>();
+        // The patrol gets this agent and mask at Start, so changing radius later has no effect.
+        patrolMachine = new Patrol_State(radius, transform, walkMask, agent);
+        stun = new IStun_Launch();
+        attackStateMachine = GetComponent<ICombat_State_Machine>();
+        health = GetComponent<ColliderHealth>();
+    }
+
+    void Update()
+    {
+        switch (state)
+        {
+            case State.Patrol:
+                patrolMachine.Run();
+                break;
+
+            case State.Fight:
+                attackStateMachine.Run();
+                break;
+
+            case State.Stunned:
+                stun.Run();
+                break;
+        }
+
+    }
+
+    private void OnTriggerEnter(Collider other) {
+        // Already fighting: other triggers are ignored so the current target is kept.
+        if (state == State.Fight){
+            return;
+        }
+        Debug.Log("Targeting " + other.name);
+        // Targets the collider's parent, so that object must carry the player root.
+        target = other.transform.parent.gameObject;
+        attackStateMachine.SetPlayer(target.transform);
+        state = State.Fight;
+    }
+
+    private void OnTriggerExit(Collider other){
+        Debug.Log("Lost Target " + other.name);
+        // Any trigger leaving drops the target, even while stunned or if it is not the current
+        // target.
+        state = State.Patrol;
+        target = null;
+    }
+
+    /// <summary>
+    /// Stun takes over from any state until OnStunEnded.
+    /// </summary>
+    private void OnStunStarted(object sender, StunHandler.EventArgsOnStunnedStarted e){
+        state = State.Stunned;
+        
+        stun.StartStun(transform, agent, e.stunMoveVector, GetComponent<Ground_Detection>());
+    }
+
+    private void OnStunEnded(object sender, System.EventArgs e)
+    {
+        stun.EndStun();
+        // A stun always ends in Fight, even if it started while on patrol.
+        state = State.Fight;
+        agent.enabled = true;
+    }
+
+    public enum State
+    {
+        Patrol,
+        Fight,
+        Stunned,
+    }
+}
