@@ -146,7 +146,7 @@ public class Attack_Loadout : MonoBehaviour
         // holder.
         pc.CancelAttack();
         pc.RemoveAttackListeners();
-        pc.RemoveAttackListeners();
+        GetComponent<Player_Animator>().RemoveAttackListeners();
         Debug.Log(equipedIAttackHolder.name + "is being destroyed");
         Destroy(equipedIAttackHolder);
         equipedIAttackHolder = null;

@@ -33,3 +33,18 @@ public interface IAttack
     /// </summary>
     int GetComboNumber();
 }
+
+/// <summary>
+/// One attack's data as AttackDictionary_SO.Init copies it from an AttackStructListItem, keyed by its ID.
+/// </summary>
+[Serializable]
+public struct AttackStruct
+{
+    public GameObject iAttackGameObject;
+    public bool rigArms;
+    public System.Collections.Generic.List<AnimationClip> animationList;
+    public Smart_Locations.BodyLocations bodyLocation;
+    public GameObject weaponGameObject;
+    public Vector3 weaponPosition;
+    public Vector3 weaponRotation;
+}

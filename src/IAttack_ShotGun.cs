@@ -14,11 +14,11 @@ public class IAttack_ShotGun : IAttack_Basic_Ranged
         Debug.DrawLine(firePoint.position, firePoint.position + attackVector * 4, Color.green, 1);
 
         for(int i = 0; i < numOfProjectiles; i++){        
-            // The rotation is applied to the previous shot's vector, so spread builds up across
-            // the volley rather than staying within MaxSpreadAngle of forward.
+            // Each shot turns from the firing direction, so every shot stays within MaxSpreadAngle
+            // of forward.
             attackVector = Quaternion.Euler(
                 Random.Range(-MaxSpreadAngle, MaxSpreadAngle),
-                Random.Range(-MaxSpreadAngle, MaxSpreadAngle), 0) * attackVector;
+                Random.Range(-MaxSpreadAngle, MaxSpreadAngle), 0) * transform.forward;
 
             GameObject instance = Instantiate(projectile, firePoint.position, Quaternion.identity);
             instance.GetComponent<IProjectile>().SetUp(attackVector);

@@ -36,6 +36,8 @@ public class Master_Enemy_StateMachine : MonoBehaviour
         stun = new IStun_Launch();
         attackStateMachine = GetComponent<ICombat_State_Machine>();
         health = GetComponent<ColliderHealth>();
+        GetComponent<StunHandler>().OnStunStarted += OnStunStarted;
+        GetComponent<StunHandler>().OnStunEnded += OnStunEnded;
     }
 
     void Update()

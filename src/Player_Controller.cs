@@ -39,7 +39,7 @@ public class Player_Controller : MonoBehaviour
 
     //Attacking
     [Header("Attacks")]
-    [SerializeField] private PlayerAttacks attack;
+    [SerializeField] private PlayerAttack attack;
     public IAttack currentAttack;
 
     [Header("Camera/Look Settings")]

@@ -55,9 +55,8 @@ public class Smart_Locations : MonoBehaviour
 
         //initalize AttackPositions
         attackPositions = new AttackPosition[numerOfDirecitons];
-        // Integer division: 360 / 7 gives 51, so counts that do not divide 360 leave a gap before
-        // the first direction.
-        deltaAngle = 360 / numerOfDirecitons;
+        // Float division, so counts that do not divide 360 still space the directions evenly.
+        deltaAngle = 360f / numerOfDirecitons;
         body = GetComponent<Rigidbody>();
 
         //initialize BodyLocations

@@ -21,10 +21,11 @@ public class Stats : ScriptableObject
     public Dictionary<Stat, float> localStats;
 
     /// <summary>
-    /// globalStats and localStats are never created here, so they must be assigned before this
-    /// runs.
+    /// Builds globalStats and localStats from scratch from the two lists.
     /// </summary>
     public void Initialize(){
+        globalStats = new Dictionary<Stat, float>();
+        localStats = new Dictionary<Stat, float>();
         foreach(StatStruct statStruct in globalStatsList){
             // Add throws if a stat key appears twice in the same list.
             globalStats.Add(statStruct.statKey, statStruct.value);
