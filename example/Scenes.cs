@@ -201,9 +201,9 @@ public static class Scenes
 
         AttackDictionary_SO dictionary = ScriptableObject.CreateInstance<AttackDictionary_SO>();
         Inspector.Set(dictionary, "Attacks", new[] {
-            new AttackStructListItem { ID = PlayerAttack.ComboAttack, iAttackGameObject = Engine.MakePrefab(combo), rigArms = false,
+            new AttackStructListItem { ID = PlayerAttack.ComboAttack, iAttackGameObject = Engine.MakePrefab(combo), rigArms = true,
                 animationList = new List<AnimationClip>(), bodyLocation = Smart_Locations.BodyLocations.RightHand, weaponGameObject = Engine.MakePrefab(sword) },
-            new AttackStructListItem { ID = PlayerAttack.CrossbowAttack, iAttackGameObject = Engine.MakePrefab(crossbow), rigArms = true,
+            new AttackStructListItem { ID = PlayerAttack.CrossbowAttack, iAttackGameObject = Engine.MakePrefab(crossbow), rigArms = false,
                 animationList = new List<AnimationClip>(), bodyLocation = Smart_Locations.BodyLocations.RightHand, weaponGameObject = Engine.MakePrefab(crossbowWeapon) } });
         GameObject holder = new GameObject("Attack_SO_Holder");
         holder.AddComponent<Attack_SO_HOLDER>().KingAttacks = dictionary;
