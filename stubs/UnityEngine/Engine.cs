@@ -16,7 +16,8 @@ namespace UnityEngine
         private static readonly List<(MonoBehaviour owner, string method, double time)> invokes = new List<(MonoBehaviour, string, double)>();
         private static readonly List<(Object obj, double time)> destroys = new List<(Object, double)>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        private const double EPSILON = 1e-6;
+        private const double EPSILON = 1e-4;
+        private static double Now => frameCount * (double)Time.fixedDeltaTime;
 
         public static int frameCount { get; private set; }
         public static bool quitRequested;
@@ -144,7 +145,7 @@ namespace UnityEngine
         {
             if (!coroutine.routine.MoveNext()) return false;
             coroutine.resumeFrame = frameCount + 1;
-            coroutine.resumeTime = coroutine.routine.Current is WaitForSeconds wait ? Time.time + wait.seconds : 0;
+            coroutine.resumeTime = coroutine.routine.Current is WaitForSeconds wait ? Now + wait.seconds : 0;
             return true;
         }
 
@@ -153,28 +154,28 @@ namespace UnityEngine
             foreach (Coroutine coroutine in coroutines.ToList())
             {
                 if (coroutine.owner.destroyed) coroutines.Remove(coroutine);
-                else if (frameCount >= coroutine.resumeFrame && Time.time + EPSILON >= coroutine.resumeTime && !Advance(coroutine)) coroutines.Remove(coroutine);
+                else if (frameCount >= coroutine.resumeFrame && Now + EPSILON >= coroutine.resumeTime && !Advance(coroutine)) coroutines.Remove(coroutine);
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, Time.time + delay));
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, Now + delay));
 
         internal static void CancelInvokes(MonoBehaviour owner) => invokes.RemoveAll(i => i.owner == (object)owner);
 
         private static void RunInvokes()
         {
-            foreach (var invoke in invokes.Where(i => Time.time + EPSILON >= i.time).OrderBy(i => i.time).ToList())
+            foreach (var invoke in invokes.Where(i => Now + EPSILON >= i.time).OrderBy(i => i.time).ToList())
             {
                 if (!invokes.Remove(invoke) || invoke.owner.destroyed) continue;
                 Call(invoke.owner, invoke.method);
             }
         }
 
-        internal static void ScheduleDestroy(Object obj, double time) => destroys.Add((obj, time));
+        internal static void ScheduleDestroy(Object obj, float delay) => destroys.Add((obj, Now + delay));
 
         private static void RunDestroys()
         {
-            foreach (var entry in destroys.Where(d => Time.time + EPSILON >= d.time).ToList())
+            foreach (var entry in destroys.Where(d => Now + EPSILON >= d.time).ToList())
             {
                 destroys.Remove(entry);
                 DestroyNow(entry.obj);

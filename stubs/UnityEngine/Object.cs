@@ -56,7 +56,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t)
         {
             if (obj == null) return;
-            Engine.ScheduleDestroy(obj, Time.time + t);
+            Engine.ScheduleDestroy(obj, t);
         }
 
         public static T[] FindObjectsOfType<T>() where T : class
