@@ -33,6 +33,13 @@ public static class Play
 
     public static GameObject Enemy(string name) => Scenes.Enemies.First(e => e.name == name);
 
+    public static GameObject StillEnemy(string name)
+    {
+        GameObject enemy = Enemy(name);
+        enemy.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = false;
+        return enemy;
+    }
+
     /// <summary>Puts the player at a point facing +z and runs a frame so the enemies' triggers see it.</summary>
     public static void PlacePlayer(Vector3 position)
     {
