@@ -87,7 +87,11 @@ public static class Scenes
         Inspector.Set(Combat<ICombat_Hide_And_Shoot>(burrower), "hidingRange", 5f, "hidingDepth", 2f, "burrowSpeed", 2f, "unBurrowSpeed", 2f);
         GameObject brute = BuildEnemy("Brute", new Vector3(25, 0, -25), RangedAttack);
         Inspector.Set(Combat<ICombat_Stop_And_Attack>(brute), "attackPosition", 1);
+        // The flyer's body is above the player's head, so it can reach the player's position.
         GameObject flyer = BuildEnemy("Flyer", new Vector3(0, 0, -25), RangedAttack);
+        BoxCollider flyerBody = flyer.transform.GetChild(1).GetComponent<BoxCollider>();
+        flyerBody.center = new Vector3(0, 2.6f, 0);
+        flyerBody.size = Vector3.one;
         Inspector.Set(Combat<ICombat_Base_Flyer>(flyer), "circleRadius", 4f, "circleTimeMin", 1.5f, "circleTimeMax", 3f);
         GameObject wallHider = BuildEnemy("WallHider", new Vector3(-25, 0, 0), RangedAttack);
         Combat<ICombat_HideWall_And_Grab>(wallHider);
