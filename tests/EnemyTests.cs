@@ -12,12 +12,12 @@ public class EnemyTests
 
     private static float Flat(Vector3 a, Vector3 b) => Vector3.Distance(new Vector3(a.x, 0, a.z), new Vector3(b.x, 0, b.z));
 
-    /// <summary>Counts the attack's starts and ends, failing if one starts while another runs.</summary>
+    /// <summary>Counts the attack's starts, ends, and starts while another attack ran.</summary>
     private static int[] CountAttacks(GameObject enemy)
     {
-        int[] count = new int[2];
+        int[] count = new int[3];
         IAttack attack = enemy.GetComponent<IAttack>();
-        attack.OnAttackStart += (s, e) => { Assert.Equal(count[0], count[1]); count[0]++; };
+        attack.OnAttackStart += (s, e) => { if (count[0]++ != count[1]) count[2]++; };
         attack.OnAttackEnd += (s, e) => count[1]++;
         return count;
     }
@@ -86,6 +86,7 @@ public class EnemyTests
         Assert.InRange(Vector3.Angle(strafer.transform.forward, new Vector3(toPlayer.x, 0, toPlayer.z)), 0f, 5f);
         Frames(200);
         Assert.InRange(attacks[0], 3, 5);
+        Assert.Equal(0, attacks[2]);
         Assert.Equal(6f, Flat(strafer.transform.position, Player.transform.position), 1);
     }
 
@@ -204,7 +205,7 @@ public class EnemyTests
         GameObject strafer = StillEnemy("Strafer");
         strafer.GetComponent<IAttack>().StartAttack();
         Frames(26);
-        Simple_Projectile[] shots = UnityEngine.Object.FindObjectsOfType<IAttack_ShotGun>()[0] == null ? null : UnityEngine.Object.FindObjectsOfType<Simple_Projectile>();
+        Simple_Projectile[] shots = UnityEngine.Object.FindObjectsOfType<Simple_Projectile>();
         Assert.Equal(6, shots.Length);
         foreach (Simple_Projectile pellet in shots)
         {

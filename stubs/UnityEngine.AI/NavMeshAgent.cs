@@ -1,7 +1,5 @@
 // Stand-in for Unity's NavMeshAgent: walks its transform straight to the destination within the NavMesh at speed,
 // turning toward where it walks at angularSpeed.
-using System.Linq;
-
 namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
@@ -56,9 +54,14 @@ namespace UnityEngine.AI
             }
         }
 
+        /// <summary>Moves the enabled agents; a disabled agent loses its path, as in Unity.</summary>
         internal static void StepAll()
         {
-            foreach (NavMeshAgent agent in Object.FindObjectsOfType<NavMeshAgent>().Where(a => a.enabled)) agent.Step();
+            foreach (NavMeshAgent agent in Object.FindObjectsOfType<NavMeshAgent>())
+            {
+                if (agent.enabled) agent.Step();
+                else agent.ResetPath();
+            }
         }
     }
 }
