@@ -61,6 +61,7 @@ public static class Program
         string scene = SceneManager.GetActiveScene().name;
         string status = $"[frame {Engine.frameCount} {scene}]";
         if (scene != Loader.Scene.Sewer.ToString()) return status;
+        if (Camera_Ref.Follow_Camera == null) return status + " waking";
         GameObject player = Scenes.Player;
         Player_Controller controller = player.GetComponent<Player_Controller>();
         string attack = Inspector.Get<PlayerAttack>(player.GetComponent<Attack_Loadout>(), "equipedAttackID").ToString();
@@ -76,6 +77,10 @@ public static class Program
             HealthBar bar = enemy.GetComponentInChildren<HealthBar>();
             string fill = bar == null ? "hidden" : bar.transform.GetChild(0).localScale.x.ToString("0.00", CultureInfo.InvariantCulture);
             status += $" | {enemy.name} {enemy.GetComponent<Master_Enemy_StateMachine>().GetState()} {enemy.transform.position} bar {fill}";
+        }
+        foreach (Crown_Path_Follow_And_Return crown in UnityEngine.Object.FindObjectsOfType<Crown_Path_Follow_And_Return>())
+        {
+            status += $" | crown {crown.transform.position}";
         }
         int flying = UnityEngine.Object.FindObjectsOfType<Simple_Projectile>().Count(p => !p.GetComponent<Rigidbody>().isKinematic);
         return status + $" | projectiles {flying}";
