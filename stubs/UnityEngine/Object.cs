@@ -28,8 +28,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null) return (T)(Object)Clone(original, new Dictionary<Object, Object>());
+            GameObject source = original as GameObject ?? (original as Component).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = CloneHierarchy(source, null, map);
             foreach (KeyValuePair<Object, Object> pair in map.ToList())
@@ -84,14 +83,6 @@ namespace UnityEngine
             {
                 CloneHierarchy(child.gameObject, copy.transform, map);
             }
-            return copy;
-        }
-
-        private static Object Clone(Object original, Dictionary<Object, Object> map)
-        {
-            Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-            copy.name = original.name + "(Clone)";
-            CopyFields(original, copy, map);
             return copy;
         }
 

@@ -38,7 +38,6 @@ namespace UnityEngine
             localScale = other.localScale;
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         public Vector3 position
