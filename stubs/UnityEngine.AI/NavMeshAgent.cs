@@ -39,9 +39,10 @@ namespace UnityEngine.AI
                 return;
             }
             Vector3 from = transform.position;
-            Vector3 toTarget = target - NavMesh.Nearest(from);
+            Vector3 onMesh = NavMesh.Nearest(from);
+            Vector3 toTarget = target - onMesh;
             float step = speed * Time.deltaTime;
-            Vector3 next = toTarget.magnitude <= step ? target : NavMesh.Nearest(from) + toTarget.normalized * step;
+            Vector3 next = toTarget.magnitude <= step ? target : onMesh + toTarget.normalized * step;
             transform.position = next;
             velocity = (next - from) / Time.deltaTime;
             if (next == target) hasPath = false;

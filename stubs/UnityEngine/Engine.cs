@@ -76,8 +76,7 @@ namespace UnityEngine
         }
 
         private static IEnumerable<MonoBehaviour> Running() =>
-            SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>())
-                .Where(b => b.awoken && b.enabled && !b.destroyed).ToList();
+            Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.awoken && b.enabled && !b.destroyed).ToList();
 
         private static void StartAll()
         {

@@ -21,7 +21,7 @@ namespace UnityEngine
 
         private static bool Meet(Collider a, Collider b) => !ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer));
 
-        private static List<Collider> Colliders() => Engine.SceneObjects().SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live).ToList();
+        private static List<Collider> Colliders() => Object.FindObjectsOfType<Collider>().Where(c => c.Live).ToList();
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out _, maxDistance, -1);
 
@@ -97,7 +97,7 @@ namespace UnityEngine
         {
             List<Collider> colliders = Colliders();
             List<Collider> statics = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
-            foreach (Rigidbody body in Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
             {
                 if (body.isKinematic) continue;
                 if (body.useGravity) body.velocity += Vector3.down * GRAVITY * Time.deltaTime;
@@ -115,7 +115,7 @@ namespace UnityEngine
                     }
                 }
             }
-            UpdateContacts(Colliders());
+            UpdateContacts(colliders);
         }
 
         private static void UpdateContacts(List<Collider> colliders)
