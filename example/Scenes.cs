@@ -156,6 +156,12 @@ public static class Scenes
         path.points = new[] { new Vector3(0, 1, 0.5f), new Vector3(1.5f, 1, 3), new Vector3(0, 1, 5.5f), new Vector3(-1.5f, 1, 3), new Vector3(0, 1, 0.5f) };
         Crown_Path_Follow_And_Return crown = Child(root, "Crown", Vector3.zero).AddComponent<Crown_Path_Follow_And_Return>();
         Inspector.Set(crown, "speed", 5f, "rotationSpeed", 360f, "pathCreator", path, "endOfPathInstruction", EndOfPathInstruction.Stop);
+        crown.gameObject.layer = PLAYER_PROJECTILE;
+        SphereCollider hit = crown.gameObject.AddComponent<SphereCollider>();
+        hit.isTrigger = true;
+        hit.radius = 0.3f;
+        crown.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        Inspector.Set(crown.gameObject.AddComponent<ColliderDamage>(), "damage", 10f);
         return Engine.MakePrefab(root);
     }
 
@@ -196,6 +202,7 @@ public static class Scenes
         GameObject sword = Weapon("Sword", new Vector3(0, 0, 1), Vector3.zero, new Vector3(0, 0, 45));
         GameObject reticle = new GameObject("Reticle");
         GameObject reticleMark = Child(reticle, "ReticleMark", Vector3.zero);
+        reticleMark.SetActive(false);
         Look_At_Camera look = reticle.AddComponent<Look_At_Camera>();
         look.camera = Camera_Ref.PlayerCameras.AIMING;
         Inspector.Set(look, "lookObject", reticleMark);

@@ -91,8 +91,8 @@ public class Master_Enemy_StateMachine : MonoBehaviour
     private void OnStunEnded(object sender, System.EventArgs e)
     {
         stun.EndStun();
-        // A stun always ends in Fight, even if it started while on patrol.
-        state = State.Fight;
+        // A stun ends in Fight when there is a target, else back on patrol.
+        state = target != null ? State.Fight : State.Patrol;
         agent.enabled = true;
     }
 

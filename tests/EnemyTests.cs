@@ -237,11 +237,12 @@ public class EnemyTests
         Assert.True(agent.enabled);
         Assert.Equal(destination, agent.destination);
 
-        // A stun that starts on patrol still ends in Fight.
+        // A stun with no target ends back on patrol, and nothing throws.
         GameObject brute = Enemy("Brute");
         brute.GetComponent<StunHandler>().Stun(Vector3.zero);
-        FramesUntil(() => Master(brute).GetState() != Master_Enemy_StateMachine.State.Stunned);
-        Assert.Equal(Master_Enemy_StateMachine.State.Fight, Master(brute).GetState());
+        string log = Log(() => { FramesUntil(() => Master(brute).GetState() != Master_Enemy_StateMachine.State.Stunned); Frames(50); });
+        Assert.Equal(Master_Enemy_StateMachine.State.Patrol, Master(brute).GetState());
+        Assert.DoesNotContain("Exception", log);
     }
 
     [Fact]

@@ -123,7 +123,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void Job10_BoltSticksAndDamagesOnceShotBouncesTriggerDamagesOnEntry()
+    public void Job10_BoltSticksAndDamagesOnceShotBouncesCrownDamagesOnEntry()
     {
         Load();
         GameObject mage = StillEnemy("Mage");
@@ -146,12 +146,9 @@ public class WeaponTests
         Frames(10);
         Assert.True(shot.GetComponent<Rigidbody>().useGravity);
 
-        GameObject trigger = UnityEngine.Object.Instantiate(bolt.gameObject, mage.transform.position + new Vector3(0, 1, -3), Quaternion.identity);
-        trigger.GetComponent<Rigidbody>().isKinematic = false;
-        trigger.GetComponent<Collider>().enabled = true;
-        trigger.GetComponent<Collider>().isTrigger = true;
-        trigger.GetComponent<IProjectile>().SetUp(Vector3.forward);
-        Frames(20);
+        PlacePlayer(mage.transform.position + new Vector3(-1.5f, 0, -3));
+        Frames(1, KeyCode.Alpha1);
+        Frames(60);
         Assert.Equal(10, Health(mage));
     }
 
@@ -184,6 +181,7 @@ public class WeaponTests
     public void Job12_ReticleTurnsToItsCameraAndHidesWhileItIsOff()
     {
         Load();
+        Assert.False(UnityEngine.Object.FindObjectsOfType<Look_At_Camera>().Single().transform.GetChild(0).gameObject.activeSelf);
         Frames(1, KeyCode.X);
         Frames(60);
         Transform reticle = Equipped("equipedWeapon").transform.GetChild(1);
