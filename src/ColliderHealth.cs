@@ -79,8 +79,8 @@ public class ColliderHealth : MonoBehaviour
         damageEventArgs.healthPercent = ((float)currentHealth) / ((float)maxHealth);
         OnDamageTaken?.Invoke(this, damageEventArgs);
 
-        //Death
-        if (currentHealth <= 0)
+        //Death, only on the hit that takes health to zero, so a corpse hit does not die again
+        if (currentHealth <= 0 && currentHealth + damageUnits > 0)
         {
             Die();
         }

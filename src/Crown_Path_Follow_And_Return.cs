@@ -36,7 +36,7 @@ public class Crown_Path_Follow_And_Return : MonoBehaviour
             distanceTravelled += speed * Time.deltaTime;
             transform.position = pathCreator.path.GetPointAtDistance(distanceTravelled, endOfPathInstruction);
             transform.rotation = pathCreator.path.GetRotationAtDistance(distanceTravelled, endOfPathInstruction);
-            transform.rotation = transform.rotation * Quaternion.AngleAxis(rotationAngle, transform.up) * transform.rotation;
+            transform.rotation = transform.rotation * Quaternion.AngleAxis(rotationAngle, Vector3.up);
             // Fires on every frame once within 0.1 of the end, not just once.
             if (distanceTravelled >= (pathCreator.path.length - 0.1f))
             {

@@ -36,8 +36,7 @@ public class IAttack_Player_Basic_Melee : MonoBehaviour, IAttack
     #region Get Componennts
     public float GetPercentTimeTillDamage()
     {
-        // timer is reset in StartAttack but never advanced here, so this stays at 0 unless changed
-        // elsewhere.
+        // timer is reset in StartAttack and advanced in Attack.
         return timer / duration;
     }
     public int GetComboNumber()
@@ -83,13 +82,11 @@ public class IAttack_Player_Basic_Melee : MonoBehaviour, IAttack
         // Invoke is looked up by method name, so renaming these methods silently stops them being
         // called.
         Invoke("FindTargetAndApplyDamage", duration * damageHitPercent);
-        // The attack ends at the same moment the damage check runs, not at the full duration.
-        Invoke("EndAttack", duration * damageHitPercent);
+        Invoke("EndAttack", duration);
 
         Transform inFrontLocation = locations.bodyLocations[Smart_Locations.BodyLocations.InFront];
         GameObject effect = Instantiate(attackEffect, inFrontLocation.position, gameObject.transform.rotation);
         effect.transform.parent = inFrontLocation.transform;
-        // The effect lives for the full duration even though the attack flag clears earlier.
         Destroy(effect, duration);
     }
 
@@ -116,6 +113,7 @@ public class IAttack_Player_Basic_Melee : MonoBehaviour, IAttack
 
     public void Attack()
     {
+        timer += Time.deltaTime;
         if (playerController.strafing)
         {
             playerController.MovementMode_Strafing();

@@ -21,6 +21,7 @@ public class ICombat_Base_Flyer : ICombat_BaseMachine, ICombat_State_Machine
         // Increments before use, so the first waypoint is index 1, not 0.
         SetNextCircleWayPoint();
 
+        attack.OnAttackEnd -= OnAttackEnd;
         attack.OnAttackEnd += OnAttackEnd;
         currentCircleTime = UnityEngine.Random.Range(circleTimeMin, circleTimeMax);
     }

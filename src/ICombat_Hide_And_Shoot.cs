@@ -21,6 +21,7 @@ public class ICombat_Hide_And_Shoot : ICombat_BaseMachine, ICombat_State_Machine
     /// </summary>
     public override void SetPlayer(Transform player){
         base.SetPlayer(player);
+        attack.OnAttackEnd -= OnAttackEnd;
         attack.OnAttackEnd += OnAttackEnd;
 
         state = State.Hide;

@@ -12,6 +12,7 @@ public class ICombat_Stop_And_Attack : ICombat_BaseMachine, ICombat_State_Machin
     public override void SetPlayer(Transform player){
         base.SetPlayer(player);
 
+        attack.OnAttackEnd -= OnAttackEnd;
         attack.OnAttackEnd += OnAttackEnd;
 
         // Picks left or right once per engagement for the Side position.

@@ -11,6 +11,7 @@ public class ICombat_Stop_And_Shoot : ICombat_BaseMachine, ICombat_State_Machine
 
     public override void SetPlayer(Transform player){
         base.SetPlayer(player);
+        attack.OnAttackEnd -= OnAttackEnd;
         attack.OnAttackEnd += OnAttackEnd;
         state = State.Zone;
     }

@@ -10,11 +10,15 @@ public class ICombat_Strafe_And_Shoot : ICombat_BaseMachine
     public override void SetPlayer(Transform player){
         base.SetPlayer(player);
 
+        attack.OnAttackEnd -= OnAttackEnd;
         attack.OnAttackEnd += OnAttackEnd;
 
         // Saves the agent's turning speed and zeroes it so the body can face the player while it
-        // walks.
-        agentAngularSpeed = agent.angularSpeed;
+        // walks; a speed an earlier engagement left at zero is not saved over the real one.
+        if (agent.angularSpeed != 0)
+        {
+            agentAngularSpeed = agent.angularSpeed;
+        }
         agent.angularSpeed = 0;
 
         state = State.Zone;

@@ -11,7 +11,7 @@ public class IStun_Launch : IStun
     private const float GRAVITY = 9.8f;
     private Vector3 velocity;
     /// <summary>
-    /// Subscribes to landing on every call, so repeated stuns add further handlers.
+    /// Subscribes to landing on every call; EndStun unsubscribes.
     /// </summary>
     public void StartStun(Transform transform, NavMeshAgent agent, Vector3 stunInputVector, Ground_Detection groundDetection){
         Debug.Log(transform.name + ": Stun Has Started");
@@ -29,6 +29,7 @@ public class IStun_Launch : IStun
     }
 
     public void EndStun(){
+        groundDetection.OnGroundedChangedToTrue -= landed;
         agent.enabled = true;
         agent.SetDestination(destination);
     }
@@ -71,8 +72,7 @@ public class IStun_Launch : IStun
 
     private void ApplyFriction(){
         float FRICTION = 3;
-        // Slows by 3 units/s each second; at low speed this can overshoot and reverse direction
-        // instead of stopping at zero.
-        velocity -= velocity.normalized * Time.deltaTime * FRICTION;
+        // Slows by 3 units/s each second and stops at zero.
+        velocity = Vector3.MoveTowards(velocity, Vector3.zero, Time.deltaTime * FRICTION);
     }
 }

@@ -24,6 +24,7 @@ public class Master_Enemy_StateMachine : MonoBehaviour
     private Patrol_State patrolMachine;
     private ColliderHealth health;
     private IStun stun;
+    private Vector3 patrolDestination;
 
     public State GetState(){
         return state;
@@ -46,6 +47,8 @@ public class Master_Enemy_StateMachine : MonoBehaviour
         {
             case State.Patrol:
                 patrolMachine.Run();
+                // Kept so the patrol's path can be given back to the agent when a fight ends.
+                patrolDestination = agent.destination;
                 break;
 
             case State.Fight:
@@ -65,17 +68,27 @@ public class Master_Enemy_StateMachine : MonoBehaviour
             return;
         }
         Debug.Log("Targeting " + other.name);
-        // Targets the collider's parent, so that object must carry the player root.
-        target = other.transform.parent.gameObject;
+        // Targets the collider's parent, the player root, or the collider's own object if it has none.
+        target = (other.transform.parent != null ? other.transform.parent : other.transform).gameObject;
         attackStateMachine.SetPlayer(target.transform);
-        state = State.Fight;
+        // While stunned the stun runs on and ends in Fight with this target.
+        if (state != State.Stunned)
+        {
+            state = State.Fight;
+        }
     }
 
     private void OnTriggerExit(Collider other){
         Debug.Log("Lost Target " + other.name);
-        // Any trigger leaving drops the target, even while stunned or if it is not the current
-        // target.
-        state = State.Patrol;
+        // Any trigger leaving drops the target, even if it is not the current target; while
+        // stunned the stun runs on and ends in Patrol. A fight may have left the agent off and
+        // sent it elsewhere, so it is turned on and sent back along the patrol's path.
+        if (state != State.Stunned)
+        {
+            state = State.Patrol;
+            agent.enabled = true;
+            agent.SetDestination(patrolDestination);
+        }
         target = null;
     }
 

@@ -284,9 +284,12 @@ public class Player_Controller : MonoBehaviour
     private void OnMouseRightClickDown(object sender, EventArgs e)
     {
         
-        // Entering strafing here also cancels an attack or dodge that is running, since the mode
-        // is overwritten unconditionally.
-        movementMode = MovementMode.STRAFING;   
+        // Entering strafing here also cancels an attack that is running; a dodge that is running
+        // finishes and then returns to strafing.
+        if (movementMode != MovementMode.DODGING)
+        {
+            movementMode = MovementMode.STRAFING;
+        }
         OnStartBlocking?.Invoke(this, EventArgs.Empty);
         strafing = true;
         SetMaxSpeed();
@@ -380,11 +383,10 @@ public class Player_Controller : MonoBehaviour
         // With no WASD held this vector is zero, and its normalized value is zero, so the roll
         // then stands still for its duration.
         Vector3 velocity = transform.forward * input.WASD.y + transform.right * input.WASD.x;
-        // The current walking velocity is pushed to the body first so the turn below has a
-        // direction to face.
-        ApplyInPlaneVelocity();
-        SetPlayerRotationToVelocity();
         currentDodgeVelocity = dodgeSpeed * velocity.normalized;
+        // The roll's velocity is pushed to the body first so the turn below faces the roll.
+        rigidBody.velocity = currentDodgeVelocity;
+        SetPlayerRotationToVelocity();
         OnStartDodgeRoll?.Invoke(this, EventArgs.Empty);
     }
 

@@ -49,6 +49,7 @@ public class EnemyTests
         PlacePlayer(Vector3.zero);
         Assert.Equal(Master_Enemy_StateMachine.State.Patrol, Master(mage).GetState());
         Assert.Null(Master(mage).target);
+        FramesUntil(() => State(patrol) == "IDLE");
     }
 
     [Fact]
@@ -88,6 +89,12 @@ public class EnemyTests
         Assert.InRange(attacks[0], 3, 5);
         Assert.Equal(0, attacks[2]);
         Assert.Equal(6f, Flat(strafer.transform.position, Player.transform.position), 1);
+
+        // Back in range after leaving, it still turns to the player and shoots.
+        PlacePlayer(strafer.transform.position + new Vector3(0, 0, -20));
+        PlacePlayer(strafer.transform.position + new Vector3(5, 0, 0));
+        int shots = attacks[0];
+        FramesUntil(() => attacks[0] > shots);
     }
 
     [Fact]
@@ -112,6 +119,10 @@ public class EnemyTests
         Assert.Equal(5f, Flat(from, burrower.GetComponent<NavMeshAgent>().destination), 1);
         FramesUntil(() => burrower.transform.position.y < -1.9f);
         Assert.InRange(Flat(from, burrower.transform.position), 4.6f, 5.1f);
+
+        // Left while hidden, it comes up and patrols again.
+        PlacePlayer(Vector3.zero);
+        FramesUntil(() => State(Field<object>(Master(burrower), "patrolMachine")) == "IDLE");
     }
 
     [Fact]
@@ -243,6 +254,37 @@ public class EnemyTests
         string log = Log(() => { FramesUntil(() => Master(brute).GetState() != Master_Enemy_StateMachine.State.Stunned); Frames(50); });
         Assert.Equal(Master_Enemy_StateMachine.State.Patrol, Master(brute).GetState());
         Assert.DoesNotContain("Exception", log);
+    }
+
+    [Fact]
+    public void TriggersDuringAStunWaitForItsEnd()
+    {
+        Load();
+        GameObject mage = Enemy("Mage");
+        PlacePlayer(mage.transform.position + new Vector3(0, 0, -2));
+        mage.GetComponent<StunHandler>().Stun(new Vector3(0, 4, 3));
+        PlacePlayer(Vector3.zero);
+        Assert.Equal(Master_Enemy_StateMachine.State.Stunned, Master(mage).GetState());
+        FramesUntil(() => Master(mage).GetState() != Master_Enemy_StateMachine.State.Stunned);
+        Assert.Equal(Master_Enemy_StateMachine.State.Patrol, Master(mage).GetState());
+        Assert.InRange(mage.transform.position.y, 0f, 0.2f);
+
+        GameObject brute = Enemy("Brute");
+        brute.GetComponent<StunHandler>().Stun(Vector3.zero);
+        PlacePlayer(brute.transform.position + new Vector3(0, 0, -6));
+        Assert.Equal(Master_Enemy_StateMachine.State.Stunned, Master(brute).GetState());
+        FramesUntil(() => Master(brute).GetState() != Master_Enemy_StateMachine.State.Stunned);
+        Assert.Equal(Master_Enemy_StateMachine.State.Fight, Master(brute).GetState());
+        Assert.Equal(Player, Master(brute).target);
+
+        // A collider with no parent is targeted itself.
+        GameObject wallHider = Enemy("WallHider");
+        GameObject stray = new GameObject("Stray") { layer = Scenes.PLAYER };
+        stray.transform.position = wallHider.transform.position + Vector3.up;
+        stray.AddComponent<BoxCollider>();
+        stray.AddComponent<Rigidbody>().useGravity = false;
+        Assert.DoesNotContain("Exception", Log(() => Frames(2)));
+        Assert.Equal(stray, Master(wallHider).target);
     }
 
     [Fact]

@@ -100,6 +100,13 @@ public class PlayerTests
         Frames(20, KeyCode.Mouse1);
         Assert.Equal(Player_Controller.MovementMode.STRAFING, Controller.movementMode);
         Assert.True(rig.enabled);
+
+        // Block released and pressed again mid-roll: the roll still ends.
+        Frames(1, KeyCode.Mouse1, KeyCode.D, KeyCode.Space);
+        Frames(1, KeyCode.D);
+        Frames(30, KeyCode.Mouse1);
+        Assert.Equal(Player_Controller.MovementMode.STRAFING, Controller.movementMode);
+        Assert.True(rig.enabled);
     }
 
     [Fact]
@@ -147,11 +154,11 @@ public class PlayerTests
         {
             Frames(1, KeyCode.Mouse0);
             Assert.True(Field<bool>(melee, "attacking"));
-            Frames(10, KeyCode.Mouse0);
+            Frames(21, KeyCode.Mouse0);
         });
         Assert.Contains("Attack Hit Hurtbox", log);
         Assert.True(Field<bool>(melee, "attacking"));
-        Frames(11);
+        Frames(21);
         Assert.False(Field<bool>(melee, "attacking"));
     }
 

@@ -118,6 +118,11 @@ public class WeaponTests
         Quaternion turn = crown.rotation;
         Frames(1);
         Assert.NotEqual(turn.eulerAngles, crown.rotation.eulerAngles);
+        // The spin is about the crown's own up, on top of the path's rotation.
+        Crown_Path_Follow_And_Return follow = crown.GetComponent<Crown_Path_Follow_And_Return>();
+        Quaternion onPath = Field<PathCreation.PathCreator>(follow, "pathCreator").path.GetRotationAtDistance(Field<float>(follow, "distanceTravelled"), PathCreation.EndOfPathInstruction.Stop);
+        Vector3 spun = onPath * Quaternion.AngleAxis(Field<float>(follow, "rotationAngle"), Vector3.up) * Vector3.forward;
+        Assert.InRange(Vector3.Angle(spun, crown.forward), 0f, 0.1f);
         Frames(60);
         Assert.True(effect == null);
     }
@@ -160,16 +165,17 @@ public class WeaponTests
         ColliderHealth health = mage.GetComponentInChildren<ColliderHealth>();
         Transform bar = mage.GetComponentInChildren<HealthBar>().transform;
         float percent = 1;
-        bool died = false;
+        int deaths = 0;
         health.OnDamageTaken += (s, e) => percent = e.healthPercent;
-        health.OnEnemyDeath += (s, e) => died = true;
+        health.OnEnemyDeath += (s, e) => deaths++;
         health.Damage(10.9f, Vector3.forward);
         Frames(1);
         Assert.Equal(20f / 30, percent, 3);
         Assert.Equal(20f / 30, bar.GetChild(0).localScale.x, 3);
         Assert.Equal((Camera_Ref.Follow_Camera.transform.position - bar.position).normalized, bar.forward);
         health.Damage(25, Vector3.forward);
-        Assert.True(died);
+        health.Damage(5, Vector3.forward);
+        Assert.Equal(1, deaths);
         Assert.Equal(0, bar.GetChild(0).localScale.x);
         Frames(99);
         Assert.False(mage == null);
