@@ -41,8 +41,7 @@ namespace UnityEngine.AI
             Vector3 from = transform.position;
             Vector3 onMesh = NavMesh.Nearest(from);
             Vector3 toTarget = target - onMesh;
-            float step = speed * Time.deltaTime;
-            Vector3 next = toTarget.magnitude <= step ? target : onMesh + toTarget.normalized * step;
+            Vector3 next = Vector3.MoveTowards(onMesh, target, speed * Time.deltaTime);
             transform.position = next;
             velocity = (next - from) / Time.deltaTime;
             if (next == target) hasPath = false;

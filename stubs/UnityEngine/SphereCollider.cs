@@ -21,9 +21,7 @@ namespace UnityEngine
 
         internal override Vector3 ClosestPoint(Vector3 point)
         {
-            Vector3 c = transform.TransformPoint(center);
-            Vector3 offset = point - c;
-            return offset.magnitude <= WorldRadius ? point : c + offset.normalized * WorldRadius;
+            return Vector3.MoveTowards(transform.TransformPoint(center), point, WorldRadius);
         }
 
         internal override bool Contains(Vector3 point) => (point - transform.TransformPoint(center)).magnitude <= WorldRadius;
