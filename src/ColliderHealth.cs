@@ -76,7 +76,7 @@ public class ColliderHealth : MonoBehaviour
         //apply numeric event
         damageEventArgs.Damage = damage;
         // The percent goes below zero on overkill, and a maxHealth of zero divides by zero.
-        damageEventArgs.healthPercent = ((float)currentHealth) / ((float)maxHealth);
+        damageEventArgs.healthPercent = (float)currentHealth / maxHealth;
         OnDamageTaken?.Invoke(this, damageEventArgs);
 
         //Death, only on the hit that takes health to zero, so a corpse hit does not die again

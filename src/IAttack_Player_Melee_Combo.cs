@@ -172,17 +172,15 @@ public class IAttack_Player_Melee_Combo : MonoBehaviour, IAttack
         attackEffectGameobjectList = new List<VisualEffect>();
         foreach (AttackStruct attackStruct in attacks)
         {
-            // Copy of the struct element; fields are only read, not written back.
-            AttackStruct localStruct = attackStruct;
             GameObject go = Instantiate(attackEffect, transform.position, Quaternion.identity);
-            go.transform.position += localStruct.attackEffectOffset.z * transform.parent.forward +
-                                        localStruct.attackEffectOffset.x * transform.parent.right +
-                                        localStruct.attackEffectOffset.y * transform.parent.up;
+            go.transform.position += attackStruct.attackEffectOffset.z * transform.parent.forward +
+                                        attackStruct.attackEffectOffset.x * transform.parent.right +
+                                        attackStruct.attackEffectOffset.y * transform.parent.up;
             go.transform.parent = transform;
             go.transform.rotation = transform.parent.rotation;
             // Rolls the effect around its forward axis by arcAngle degrees to set the swing
             // direction.
-            go.transform.rotation *= Quaternion.Euler(0f, 0f, localStruct.arcAngle);
+            go.transform.rotation *= Quaternion.Euler(0f, 0f, attackStruct.arcAngle);
             attackEffectGameobjectList.Add(go.GetComponentInChildren<VisualEffect>());
 
         }

@@ -89,7 +89,7 @@ public class ICombat_Hide_And_Shoot : ICombat_BaseMachine, ICombat_State_Machine
         transform.position += Vector3.up * Time.deltaTime * unBurrowSpeed;
 
         if (transform.position.y > surfaceDepth){
-            transform.position = transform.position = new Vector3(transform.position.x, surfaceDepth, transform.position.z);
+            transform.position = new Vector3(transform.position.x, surfaceDepth, transform.position.z);
             // The attack only begins once fully surfaced.
             attack.StartAttack();
 
