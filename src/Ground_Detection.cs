@@ -9,8 +9,8 @@ public class Ground_Detection : MonoBehaviour
     [SerializeField] private LayerMask groundMask;
     [Range(0, 1)]
     [SerializeField] private float groundDetectionDistance;
-    [Range(0, 5)]
     [SerializeField] private bool broadCastGrounded = true;
+    [Range(0, 5)]
     [SerializeField] private float groundedUpdateBroadCastRate;
     private float groundedTimer;
 

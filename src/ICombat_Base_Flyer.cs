@@ -63,9 +63,9 @@ public class ICombat_Base_Flyer : ICombat_BaseMachine, ICombat_State_Machine
             state = State.Approach;
         }
 
-        float DOUBLE_THRESHOLD = 0.1f;
+        float SQUARE_THRESHOLD = 0.1f;
         // Moves to the next waypoint once within about 0.32 m, since 0.1 is a squared distance.
-        if (GetSqrDistanceToDestination() < DOUBLE_THRESHOLD){
+        if (GetSqrDistanceToDestination() < SQUARE_THRESHOLD){
             SetNextCircleWayPoint();
         }
     }

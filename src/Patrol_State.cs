@@ -95,8 +95,8 @@ public class Patrol_State
     {
         // The offset is a square of side 2 * radius around the start, not a circle; with radius 5
         // the corners lie about 7.07 units away.
-        Vector2 randomRadius = new Vector2(startingPosition.x + Random.Range(-radius, radius), startingPosition.z + Random.Range(-radius, radius));
-        waypoint = Utility_NavMesh.getPointOnHorizontalPlane(randomRadius, walkingMask);
+        Vector2 randomPoint = new Vector2(startingPosition.x + Random.Range(-radius, radius), startingPosition.z + Random.Range(-radius, radius));
+        waypoint = Utility_NavMesh.getPointOnHorizontalPlane(randomPoint, walkingMask);
         float heightTolerance = 3f;
         // Heights differing from the current position by more than 3 units are passed to
         // validateWaypoint as the tolerance.
